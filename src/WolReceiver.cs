@@ -1,0 +1,72 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+namespace WOL
+{
+	public class WolReceiver : IDisposable
+	{
+		/// <summary>
+		/// A magic packet is 6 bytes plus 16 copies of a 6-byte address: 6 + 96 = 102.
+		/// </summary>
+		byte[] buff = new byte[ 102 ];
+		private Socket receiveSocket;
+
+		public WolReceiver()
+		{
+		}
+
+		#region IDisposable Members
+
+		public void Dispose()
+		{
+			if ( receiveSocket != null )
+			{
+				// The field is cleared before closing so that a pending callback stops re-arming.
+				Socket s = receiveSocket;
+				receiveSocket = null;
+				s.Shutdown( SocketShutdown.Receive );
+				s.Close();
+			}
+		}
+
+		#endregion
+
+		public void GetInfo( int portNumber )
+		{
+			try
+			{
+				receiveSocket = new Socket( AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp );
+				IPEndPoint listenOn = new IPEndPoint( IPAddress.Any, portNumber );
+				receiveSocket.Bind( listenOn );
+				receiveSocket.BeginReceive( buff, 0, 102, SocketFlags.None, OnReceive, null );
+			}
+			catch( Exception e )
+			{
+				throw e;
+			}
+		}
+
+		private void OnReceive( IAsyncResult ar )
+		{
+			if ( receiveSocket != null )
+			{
+				int rec = receiveSocket.EndReceive( ar );
+				string mac;
+				if ( rec == 102 && WolUtilities.IsMagicPacket( buff, out mac ) )
+				{
+					MessageBox.Show( null, 
+						string.Format( "Magic Packet Received for MAC address:{0}.", mac )
+						, "WOL - Magic Packet Sender" );
+				}
+
+				// Checked again because Dispose may run while the message box is open.
+				if ( receiveSocket != null )
+				{
+					receiveSocket.BeginReceive( buff, 0, 102, SocketFlags.None, OnReceive, null );
+				}
+			}
+		}
+	}
+}
