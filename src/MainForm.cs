@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+namespace WOL
+{
+	/// <summary>
+	/// The main window: a profile's fields and the buttons that use them
+	/// </summary>
+	public class MainForm : Form
+	{
+		IWolProfileSerializer serializer = new WolProfileISSerializer();
+		IDictionary profiles;
+		ComboBox profile = new ComboBox();
+		TextBox macAddress = new TextBox();
+		TextBox ipAddress = new TextBox();
+		TextBox port = new TextBox();
+
+		/// <summary>
+		/// Lays out the window and lists the saved profiles
+		/// </summary>
+		public MainForm()
+		{
+			Text = "WOL - Magic Packet Sender";
+			SetClientSizeCore( 290, 165 );
+			addRow( "Profile", profile, 0 );
+			addRow( "MAC address", macAddress, 1 );
+			addRow( "IP address", ipAddress, 2 );
+			addRow( "Port", port, 3 );
+			ipAddress.Text = "255.255.255.255";
+			port.Text = "9";
+			profiles = serializer.Load();
+			foreach( string name in profiles.Keys )
+			{
+				profile.Items.Add( name );
+			}
+		}
+
+		/// <summary>
+		/// Starts the program
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.Run( new MainForm() );
+		}
+
+		private void addRow( string text, Control field, int row )
+		{
+			Label label = new Label();
+			label.Text = text;
+			label.SetBounds( 10, 13 + row * 30, 80, 20 );
+			field.SetBounds( 100, 10 + row * 30, 180, 20 );
+			Controls.Add( label );
+			Controls.Add( field );
+		}
+	}
+}
