@@ -29,6 +29,7 @@ namespace WOL
 			addRow( "Port", port, 3 );
 			ipAddress.Text = "255.255.255.255";
 			port.Text = "9";
+			addButton( "Send", 1, send_Click );
 			profiles = serializer.Load();
 			foreach( string name in profiles.Keys )
 			{
@@ -45,6 +46,18 @@ namespace WOL
 			Application.Run( new MainForm() );
 		}
 
+		private void send_Click( object sender, EventArgs e )
+		{
+			try
+			{
+				WolUtilities.SendMagicPacket( macAddress.Text, ipAddress.Text, int.Parse( port.Text ) );
+			}
+			catch( Exception ex )
+			{
+				MessageBox.Show( this, ex.Message, Text );
+			}
+		}
+
 		private void addRow( string text, Control field, int row )
 		{
 			Label label = new Label();
@@ -53,6 +66,16 @@ namespace WOL
 			field.SetBounds( 100, 10 + row * 30, 180, 20 );
 			Controls.Add( label );
 			Controls.Add( field );
+		}
+
+		private Button addButton( string text, int column, EventHandler click )
+		{
+			Button button = new Button();
+			button.Text = text;
+			button.SetBounds( 10 + column * 95, 130, 80, 25 );
+			button.Click += click;
+			Controls.Add( button );
+			return button;
 		}
 	}
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 namespace WOL
@@ -17,6 +20,24 @@ namespace WOL
 			Assert.Equal( "A0-A1-A2-A3-A4-A5", mac );
 			packet[ 101 ] = 0;
 			Assert.False( WolUtilities.IsMagicPacket( packet, out mac ) );
+		}
+
+		[Fact]
+		public void SendMagicPacketSendsOneDatagram()
+		{
+			using ( UdpClient client = new UdpClient( new IPEndPoint( IPAddress.Loopback, 0 ) ) )
+			{
+				client.Client.ReceiveTimeout = 5000;
+				int port = ( (IPEndPoint)client.Client.LocalEndPoint ).Port;
+				WolUtilities.SendMagicPacket( "0a:1B:2c:3D:4e:5F", "127.0.0.1", port );
+				IPEndPoint from = null;
+				byte[] packet = client.Receive( ref from );
+				string mac;
+				Assert.Equal( 102, packet.Length );
+				Assert.True( WolUtilities.IsMagicPacket( packet, out mac ) );
+				Assert.Equal( "0A-1B-2C-3D-4E-5F", mac );
+			}
+			Assert.Throws<FormatException>( () => WolUtilities.SendMagicPacket( "00-11-22-33-44", "127.0.0.1", 9 ) );
 		}
 	}
 }
