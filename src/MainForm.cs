@@ -29,7 +29,9 @@ namespace WOL
 			addRow( "Port", port, 3 );
 			ipAddress.Text = "255.255.255.255";
 			port.Text = "9";
+			addButton( "Save", 0, save_Click );
 			addButton( "Send", 1, send_Click );
+			profile.SelectedIndexChanged += profile_SelectedIndexChanged;
 			profiles = serializer.Load();
 			foreach( string name in profiles.Keys )
 			{
@@ -44,6 +46,36 @@ namespace WOL
 		static void Main()
 		{
 			Application.Run( new MainForm() );
+		}
+
+		private void save_Click( object sender, EventArgs e )
+		{
+			try
+			{
+				SWolProfile p = new SWolProfile();
+				p.ProfileName = profile.Text;
+				p.MacAddress = macAddress.Text;
+				p.IPAddress = ipAddress.Text;
+				p.PortNumber = int.Parse( port.Text );
+				if ( !profiles.Contains( p.ProfileName ) )
+				{
+					profile.Items.Add( p.ProfileName );
+				}
+				profiles[p.ProfileName] = p;
+				serializer.Save( profiles );
+			}
+			catch( Exception ex )
+			{
+				MessageBox.Show( this, ex.Message, Text );
+			}
+		}
+
+		private void profile_SelectedIndexChanged( object sender, EventArgs e )
+		{
+			SWolProfile p = (SWolProfile)profiles[profile.SelectedItem];
+			macAddress.Text = p.MacAddress;
+			ipAddress.Text = p.IPAddress;
+			port.Text = p.PortNumber.ToString();
 		}
 
 		private void send_Click( object sender, EventArgs e )

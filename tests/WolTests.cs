@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Net;
 using System.Net.Sockets;
 using Xunit;
@@ -38,6 +39,36 @@ namespace WOL
 				Assert.Equal( "0A-1B-2C-3D-4E-5F", mac );
 			}
 			Assert.Throws<FormatException>( () => WolUtilities.SendMagicPacket( "00-11-22-33-44", "127.0.0.1", 9 ) );
+		}
+
+		[Fact]
+		public void SavedProfilesLoadByName()
+		{
+			IWolProfileSerializer serializer = new WolProfileISSerializer();
+			IDictionary kept = serializer.Load();
+			try
+			{
+				SWolProfile a = new SWolProfile();
+				a.ProfileName = "test a";
+				a.MacAddress = "00-11-22-33-44-55";
+				a.IPAddress = "127.0.0.1";
+				a.PortNumber = 7;
+				SWolProfile b = a;
+				b.ProfileName = "test b";
+				b.PortNumber = 9;
+				IDictionary profiles = new Hashtable();
+				profiles[a.ProfileName] = a;
+				profiles[b.ProfileName] = b;
+				serializer.Save( profiles );
+				IDictionary loaded = serializer.Load();
+				Assert.Equal( 2, loaded.Count );
+				Assert.Equal( a, loaded["test a"] );
+				Assert.Equal( b, loaded["test b"] );
+			}
+			finally
+			{
+				serializer.Save( kept );
+			}
 		}
 	}
 }
