@@ -7,14 +7,10 @@ namespace WOL
 	/// </summary>
 	public interface IWolProfileSerializer
 	{
-		/// <summary>
-		/// Loads all the profiles
-		/// </summary>
+		/// <summary>Loads all the profiles</summary>
 		IDictionary Load();
 
-		/// <summary>
-		/// Saves all the profiles
-		/// </summary>
+		/// <summary>Saves all the profiles</summary>
 		void Save( IDictionary profiles );
 	}
 }

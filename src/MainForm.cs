@@ -11,6 +11,7 @@ namespace WOL
 	{
 		IWolProfileSerializer serializer = new WolProfileISSerializer();
 		IDictionary profiles;
+		WolReceiver receiver;
 		ComboBox profile = new ComboBox();
 		TextBox macAddress = new TextBox();
 		TextBox ipAddress = new TextBox();
@@ -31,6 +32,7 @@ namespace WOL
 			port.Text = "9";
 			addButton( "Save", 0, save_Click );
 			addButton( "Send", 1, send_Click );
+			addButton( "Listen", 2, listen_Click );
 			profile.SelectedIndexChanged += profile_SelectedIndexChanged;
 			profiles = serializer.Load();
 			foreach( string name in profiles.Keys )
@@ -90,6 +92,29 @@ namespace WOL
 			}
 		}
 
+		private void listen_Click( object sender, EventArgs e )
+		{
+			Button listen = (Button)sender;
+			if ( receiver != null )
+			{
+				receiver.Dispose();
+				receiver = null;
+				listen.Text = "Listen";
+				return;
+			}
+			try
+			{
+				WolReceiver r = new WolReceiver();
+				r.GetInfo( int.Parse( port.Text ) );
+				receiver = r;
+				listen.Text = "Stop";
+			}
+			catch( Exception ex )
+			{
+				MessageBox.Show( this, ex.Message, Text );
+			}
+		}
+
 		private void addRow( string text, Control field, int row )
 		{
 			Label label = new Label();
@@ -100,14 +125,13 @@ namespace WOL
 			Controls.Add( field );
 		}
 
-		private Button addButton( string text, int column, EventHandler click )
+		private void addButton( string text, int column, EventHandler click )
 		{
 			Button button = new Button();
 			button.Text = text;
 			button.SetBounds( 10 + column * 95, 130, 80, 25 );
 			button.Click += click;
 			Controls.Add( button );
-			return button;
 		}
 	}
 }

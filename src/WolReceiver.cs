@@ -26,7 +26,6 @@ namespace WOL
 				// The field is cleared before closing so that a pending callback stops re-arming.
 				Socket s = receiveSocket;
 				receiveSocket = null;
-				s.Shutdown( SocketShutdown.Receive );
 				s.Close();
 			}
 		}

@@ -48,26 +48,36 @@ namespace WOL
 			IDictionary kept = serializer.Load();
 			try
 			{
-				SWolProfile a = new SWolProfile();
-				a.ProfileName = "test a";
-				a.MacAddress = "00-11-22-33-44-55";
-				a.IPAddress = "127.0.0.1";
-				a.PortNumber = 7;
-				SWolProfile b = a;
-				b.ProfileName = "test b";
-				b.PortNumber = 9;
 				IDictionary profiles = new Hashtable();
-				profiles[a.ProfileName] = a;
-				profiles[b.ProfileName] = b;
+				SWolProfile p = new SWolProfile();
+				p.MacAddress = "00-11-22-33-44-55";
+				p.IPAddress = "127.0.0.1";
+				for ( int i = 0; i < 2; i++ )
+				{
+					p.ProfileName = "test " + i;
+					p.PortNumber = i;
+					profiles[p.ProfileName] = p;
+				}
 				serializer.Save( profiles );
-				IDictionary loaded = serializer.Load();
-				Assert.Equal( 2, loaded.Count );
-				Assert.Equal( a, loaded["test a"] );
-				Assert.Equal( b, loaded["test b"] );
+				Assert.Equal( profiles, serializer.Load() );
 			}
 			finally
 			{
 				serializer.Save( kept );
+			}
+		}
+
+		[Fact]
+		public void ReceiverFreesItsPort()
+		{
+			UdpClient free = new UdpClient( 0 );
+			int port = ( (IPEndPoint)free.Client.LocalEndPoint ).Port;
+			free.Close();
+			for ( int i = 0; i < 2; i++ )
+			{
+				WolReceiver receiver = new WolReceiver();
+				receiver.GetInfo( port );
+				receiver.Dispose();
 			}
 		}
 	}
