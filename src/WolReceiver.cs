@@ -49,9 +49,21 @@ namespace WOL
 
 		private void OnReceive( IAsyncResult ar )
 		{
-			if ( receiveSocket != null )
+			Socket s = receiveSocket;
+			if ( s != null )
 			{
-				int rec = receiveSocket.EndReceive( ar );
+				// An oversized datagram or a socket error throws here; listening goes on.
+				int rec = 0;
+				try
+				{
+					rec = s.EndReceive( ar );
+				}
+				catch( SocketException )
+				{
+				}
+				catch( ObjectDisposedException )
+				{
+				}
 				string mac;
 				if ( rec == 102 && WolUtilities.IsMagicPacket( buff, out mac ) )
 				{
@@ -61,9 +73,16 @@ namespace WOL
 				}
 
 				// Checked again because Dispose may run while the message box is open.
-				if ( receiveSocket != null )
+				s = receiveSocket;
+				if ( s != null )
 				{
-					receiveSocket.BeginReceive( buff, 0, 102, SocketFlags.None, OnReceive, null );
+					try
+					{
+						s.BeginReceive( buff, 0, 102, SocketFlags.None, OnReceive, null );
+					}
+					catch( ObjectDisposedException )
+					{
+					}
 				}
 			}
 		}
