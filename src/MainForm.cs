@@ -105,7 +105,7 @@ namespace WOL
 			try
 			{
 				WolReceiver r = new WolReceiver();
-				r.GetInfo( int.Parse( port.Text ) );
+				r.Listen( int.Parse( port.Text ) );
 				receiver = r;
 				listen.Text = "Stop";
 			}

@@ -32,7 +32,7 @@ namespace WOL
 
 		#endregion
 
-		public void GetInfo( int portNumber )
+		public void Listen( int portNumber )
 		{
 			try
 			{

@@ -76,7 +76,7 @@ namespace WOL
 			for ( int i = 0; i < 2; i++ )
 			{
 				WolReceiver receiver = new WolReceiver();
-				receiver.GetInfo( port );
+				receiver.Listen( port );
 				receiver.Dispose();
 			}
 		}
