@@ -50,7 +50,7 @@ namespace WOL
 					catch( Exception )
 					{
 						//Unable to parse file!!! Old format?
-						System.Windows.Forms.MessageBox.Show( null, "Could not load saved profiles (old version?). Warning: Saving profiles will erase old profile information."
+						MessageBox.Show( null, "Could not load saved profiles (old version?). Warning: Saving profiles will erase old profile information."
 							, "WOL - Magic Packet Sender" );
 					}
 				}
