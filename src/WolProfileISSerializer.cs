@@ -95,12 +95,10 @@ namespace WOL
 		/// <returns></returns>
 		private IsolatedStorageFileStream getUserStorage( FileMode fileMode )
 		{
-			IsolatedStorageFileStream result = null;
 			using ( IsolatedStorageFile storage = IsolatedStorageFile.GetStore( IsolatedStorageScope.User | IsolatedStorageScope.Assembly | IsolatedStorageScope.Roaming, null, null ) )
 			{
-				result = new IsolatedStorageFileStream( "profiles.wol", fileMode, storage );
+				return new IsolatedStorageFileStream( "profiles.wol", fileMode, storage );
 			}
-			return result;
 		}
 	}
 }
